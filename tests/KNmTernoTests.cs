@@ -131,7 +131,8 @@ public class KNmTernoTests : IClassFixture<ServerFixture> {
   [Fact]
   public void AfterAServerRestartCallsWithRetryLogInAgainAndOthersAskToLogIn() {
     ServiceHost host = KNmTernoServer.Server.Open(8612);
-    KNmTerno reader = Login(8612), writer = Login(8612), other = Login(8612);
+    KNmTerno reader = Login(8612), writer = Login(8612), other = Login(8612), late = Connect(8612);
+    late.BuscarFechaServidor();
     int errorCount, recsOut;
     object ownerData = null, parameters = "", data_out;
     string error;
@@ -142,6 +143,7 @@ public class KNmTernoTests : IClassFixture<ServerFixture> {
       Assert.Equal(new object[] { new object[] { "Norte" } }, reader.AS_GetRecords("Sucursales", -1, out recsOut, 0, "", ref parameters, ref ownerData));
       Assert.Equal(0, writer.EjecutarSQL(new object[] { "SELECT 1" }, out data_out, out error));
       Assert.Contains("El tiempo de inactividad ha sido superado", Assert.Throws<COMException>(() => other.Generic(new object[] { "a" }, out data_out)).Message);
+      Assert.Equal(1, late.ProgramLogin(new object[] { "ana" }, out data_out, out error));
     }
     finally {
       host.Close();

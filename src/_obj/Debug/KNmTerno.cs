@@ -236,12 +236,12 @@ namespace KNmTernoBD {
      catch (System.ServiceModel.CommunicationException ex) {
        p_data_out = 0;
        p_txtError = ex.Message;
-       return 0;
+       return 1;
      }
      catch (System.TimeoutException ex) {
        p_data_out = 0;
        p_txtError = ex.Message;
-       return 0;
+       return 1;
      }
      catch (System.Exception ex) {
        throw new System.Runtime.InteropServices.COMException(ex.Message);
