@@ -78,7 +78,7 @@ namespace KNmTernoBD {
 
      object[] vaParams;
 
-     if (Params is object[] && !(Params is System.DBNull)) {
+     if (Params is object[]) {
        vaParams = (object[])Params;
      }
      else {
@@ -343,9 +343,7 @@ namespace KNmTernoBD {
      try {
        object[] vaData_in = (object[])pDataIN;
 
-       int viResult = com.GenerarRMT(vaData_in);
-
-       return viResult;
+       return com.GenerarRMT(vaData_in);
      }
      catch (System.ServiceModel.FaultException ex) {
        throw new System.Runtime.InteropServices.COMException(ex.Message);
@@ -428,10 +426,10 @@ namespace KNmTernoBD {
 
    public void Dispose() {
      if (com != null) {
-       if (((System.ServiceModel.IClientChannel)(com)).State == System.ServiceModel.CommunicationState.Faulted) {
-         ((System.ServiceModel.IClientChannel)(com)).Abort();
+       if (((System.ServiceModel.IClientChannel)com).State == System.ServiceModel.CommunicationState.Faulted) {
+         ((System.ServiceModel.IClientChannel)com).Abort();
        } else {
-         ((System.ServiceModel.IClientChannel)(com)).Close();
+         ((System.ServiceModel.IClientChannel)com).Close();
        }
      }
    }
