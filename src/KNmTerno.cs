@@ -13,7 +13,7 @@ namespace KNmTernoBD {
    private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
    private object g_data_in;
    private object g_data_out;
-   private string g_Txterror;
+   private string g_txtError;
 
    private string g_valueA = null;
    private string g_valueB = null;
@@ -25,8 +25,8 @@ namespace KNmTernoBD {
 
      Set_Appserver(g_valueA, g_valueB);
 
-     if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1) {
-       throw new System.Runtime.InteropServices.COMException(g_Txterror);
+     if (ProgramLogin(g_data_in, out g_data_out, out g_txtError) == 1) {
+       throw new System.Runtime.InteropServices.COMException(g_txtError);
      }
    }
 
